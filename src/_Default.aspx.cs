@@ -34,6 +34,8 @@ using System.Security.Cryptography.X509Certificates;
 
 public partial class _Default : System.Web.UI.Page
 {
+    // The organisation name last picked in DropDownList2.
+    string jurrooo;
     /// <summary>
     /// Runs when an organization is picked: reads the signed-in user's rights and department,
     /// stores them in session, then sets the select text of all three data sources from the status
