@@ -1,9 +1,10 @@
-<%-- Stand-in for the sign-in service: no password, no account check. It keeps the typed
-     login9 name in Session["usverr"] and goes to Default.aspx, as the real sign-in does. --%>
+<%-- Stand-in for the sign-in service: no password, no account check. It starts the session
+     afresh, keeps the typed login9 name in Session["usverr"] and goes to Default.aspx. --%>
 <%@ Page Language="C#" %>
 <script runat="server">
     protected void Enter_Click(object sender, EventArgs e)
     {
+        Session.Clear();
         Session["usverr"] = UserName.Text;
         Response.Redirect("~/Default.aspx");
     }
