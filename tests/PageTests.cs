@@ -33,13 +33,14 @@ public class PageTests
     {
         var site = await SiteClient.SignIn("admin");
         await site.Pick("DropDownList2", "Альфа");
+        (string, string, string) Grids() => (site.Numbers("GridView1"), site.Numbers("GridView2"), site.Numbers("GridView3"));
 
         await site.Pick("DropDownList1", "Исходящие");
-        Assert.Equal(("", "12,11", ""), (site.Numbers("GridView1"), site.Numbers("GridView2"), site.Numbers("GridView3")));
+        Assert.Equal(("", "12,11", ""), Grids());
         await site.Pick("DropDownList1", "Внутренние");
-        Assert.Equal(("", "", "23,22,21"), (site.Numbers("GridView1"), site.Numbers("GridView2"), site.Numbers("GridView3")));
+        Assert.Equal(("", "", "23,22,21"), Grids());
         await site.Pick("DropDownList1", "Входящие");
-        Assert.Equal(("4,3,2,1", "", ""), (site.Numbers("GridView1"), site.Numbers("GridView2"), site.Numbers("GridView3")));
+        Assert.Equal(("4,3,2,1", "", ""), Grids());
     }
 
     [Fact]
