@@ -90,7 +90,8 @@ public partial class _Default : System.Web.UI.Page
                             rdr.Close();
 
                         // Finds the top-level entry (parent '0_') whose key is the user's parent.
-                        // Its text ends up in Session["aad"].
+                        // Its text ends up in Session["aad"], which stays empty without one.
+                        Session["aad"] = null;
                         cmd = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @npp and parent = '0_' ;", conn);
                         cmd.Parameters.AddWithValue("@npp", npp);
                         rdr = cmd.ExecuteReader();

@@ -92,8 +92,9 @@ public partial class _Default : System.Web.UI.Page
             }
             dr4.Close();
             // Reads the row whose key equals the user's parent value and whose own parent is '0_'.
-            // Session["aad"] is written only on a match, so with no match it keeps the value from
-            // an earlier request.
+            // Session["aad"] is emptied first and written only on a match, so with no match it
+            // keeps no department from an earlier request.
+            Session["aad"] = null;
             cmd4 = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @kiki and parent = '0_' ;", conn4);
             cmd4.Parameters.AddWithValue("@kiki", kiki);
             dr4 = cmd4.ExecuteReader();

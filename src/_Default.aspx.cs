@@ -97,7 +97,8 @@ public partial class _Default : System.Web.UI.Page
 
 
                 // Reads the department row: the entry whose key equals the user's parent and whose
-                // own parent is '0_'. With no match, Session["aad"] keeps its earlier value.
+                // own parent is '0_'. With no match, Session["aad"] stays empty.
+                Session["aad"] = null;
                 NpgsqlCommand command = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @key and parent = '0_' ;", conn);
                 command.Parameters.AddWithValue("@key", vvas);
 

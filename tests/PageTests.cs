@@ -1,3 +1,5 @@
+using Npgsql;
+
 namespace Register.Tests;
 
 // Each test signs in through the stand-in and posts back from Default.aspx on the data of
@@ -95,5 +97,43 @@ public class PageTests
             seen.Add(site.Numbers("GridView3"));
             Assert.Equal((user, rows), (user, string.Join(" | ", seen)));
         }
+
+        // ivanov, moved while signed in to department d9 (no row), loses his former department's
+        // rows at once, through each handler in turn: list, organisation, status.
+        (string Department, string List, string Value, string Grid)[] picks =
+        [
+            ("d1", "DropDownList1", "Исходящие", "GridView2"),
+            ("d9", "DropDownList2", "Альфа", "GridView2"),
+            ("d1", "DropDownList1", "Внутренние", "GridView3"),
+            ("d9", "DropDownList3", "Не исполненные", "GridView3"),
+            ("d1", "DropDownList3", "Все", "GridView3"),
+            ("d9", "DropDownList1", "Исходящие", "GridView2"),
+        ];
+        var moved = await SiteClient.SignIn("ivanov");
+        var shown = new List<string>();
+        try
+        {
+            foreach (var (department, list, value, grid) in picks)
+            {
+                await MoveUser("ivanov", department);
+                await moved.Pick(list, value);
+                shown.Add(moved.Numbers(grid));
+            }
+        }
+        finally
+        {
+            await MoveUser("ivanov", "d1");
+        }
+        Assert.Equal(" | 11 | 23,22 |  | 23,22 | 11", string.Join(" | ", shown));
+    }
+
+    static async Task MoveUser(string user, string department)
+    {
+        await using var db = new NpgsqlConnection("Host=127.0.0.1;Port=5432;Database=register;Username=register;Password=register");
+        await db.OpenAsync();
+        await using var command = new NpgsqlCommand("UPDATE login9 SET parent = @department WHERE text = @user", db);
+        command.Parameters.AddWithValue("department", department);
+        command.Parameters.AddWithValue("user", user);
+        await command.ExecuteNonQueryAsync();
     }
 }
