@@ -37,8 +37,8 @@ public partial class _Default : System.Web.UI.Page
         // Fallback key for the parent lookup when the login9 query finds no row for this user.
         // With it, the second query matches only rows whose key equals this literal.
         string npp = "не задан";
-        // Defaults to the unrestricted branch. When the user has no login9 row, the grids show
-        // every document of the organisation instead of only those addressed to the user.
+        // Defaults to the restricted branch. When the user has no login9 row, the grids show only
+        // the documents addressed to the user instead of every document of the organisation.
         bool kk = true;
         // Default organisation value, kept in the session when the rekv lookup finds no row for
         // the selected name. Because Session["baas"] is written before any query runs, a failed
@@ -48,8 +48,8 @@ public partial class _Default : System.Web.UI.Page
         // Clears any error text held in the session before the lookups run.
         Session["serr"] = "";
                 NpgsqlConnection conn;
-                // The using block disposes the connection on exit, and the finally block below
-                // disposes it again. A second Dispose on an already disposed connection has no
+                // The finally block below disposes the connection, and the using block disposes
+                // it again on exit. A second Dispose on an already disposed connection has no
                 // effect.
                 using (conn = new NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
                 {
@@ -228,8 +228,8 @@ public partial class _Default : System.Web.UI.Page
                     }
 }
 
-        // The grids are rebound even when an exception has left the connection block. In that case
-        // they use whatever select commands the data sources already held.
+        // The grids are rebound only when the connection block has run through; an exception
+        // thrown there ends the handler before this point.
         GridView1.DataBind();
         GridView2.DataBind();
         GridView3.DataBind();

@@ -271,7 +271,7 @@ public partial class _Default : System.Web.UI.Page
 
             finally
             {
-                // The using block also disposes conn, so this second Dispose runs on an already
+                // The using block disposes conn again on exit, which has no effect on an already
                 // disposed connection; the null check cannot fail for an object made by new.
                 if (conn != null)
                     conn.Dispose();
