@@ -12,25 +12,11 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-
-using System.Web.UI;
-
-using System.Web.UI.WebControls;
-
-using System.Net.Mail;
-
-
-
 using System.Text;
 
 using System.Net.Security;
 
-using System.Net.Mail;
 using System.Security.Cryptography.X509Certificates;
-
-
-using System.Security.Cryptography.X509Certificates;
-
 
 public partial class _Default : System.Web.UI.Page
 {

@@ -7,21 +7,11 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using System.Data;
 using System.Data.SqlClient;
-using System.Configuration;
  
-using System;
-using System.Data.SqlClient;
 using Npgsql;
-using System.Configuration;
 using System.Text;
-using System.Web.UI.WebControls;
-using System.Web.UI;
-using System.Data;
 using System.Web.ClientServices.Providers;
-using System.Data;
-using System.Data.SqlClient;
 using System.Data.Common;
 public partial class _Default : System.Web.UI.Page
 {
