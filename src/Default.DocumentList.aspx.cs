@@ -56,8 +56,8 @@ public partial class _Default : System.Web.UI.Page
         Panel6.Visible = false;
         decimal bass;
         string strr;
-        string kiki = "не задан";
-        bool vivv = true;
+        string departmentKey = "не задан";
+        bool restricted = true;
         // Organisation number 1 is the fallback. Session["baas"] keeps it whenever no rekv row
         // matches the selected organisation name.
         bass = 1;
@@ -66,7 +66,7 @@ public partial class _Default : System.Web.UI.Page
         try
         {
             // Looks up the current user's row by Session["usverr"]. If several rows match, the
-            // last one read wins. If none match, kiki stays "не задан" and vivv stays true, so the
+            // last one read wins. With no match, both locals keep the defaults set above, so the
             // restricted per-user queries are chosen below.
             NpgsqlCommand cmd4 = new NpgsqlCommand("SELECT parent, viv FROM login9 where text = @usverr;", conn4);
             cmd4.Parameters.AddWithValue("@usverr", Convert.ToString(Session["usverr"]));
@@ -80,8 +80,8 @@ public partial class _Default : System.Web.UI.Page
                     // Session["aab"] and Session["vivas"] are written only when the user row
                     // exists; otherwise they keep earlier values.
                     Session["aab"] = dr4.GetString(0);
-                    kiki = dr4.GetString(0);
-                    vivv = dr4.GetBoolean(1);
+                    departmentKey = dr4.GetString(0);
+                    restricted = dr4.GetBoolean(1);
                     Session["vivas"] = dr4.GetBoolean(1);
 
                 }
@@ -96,7 +96,7 @@ public partial class _Default : System.Web.UI.Page
             // keeps no department from an earlier request.
             Session["aad"] = null;
             cmd4 = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @kiki and parent = '0_' ;", conn4);
-            cmd4.Parameters.AddWithValue("@kiki", kiki);
+            cmd4.Parameters.AddWithValue("@kiki", departmentKey);
             dr4 = cmd4.ExecuteReader();
             if (dr4.HasRows)
             {
@@ -140,11 +140,11 @@ public partial class _Default : System.Web.UI.Page
             // before this call.
             if (DropDownList3.SelectedValue == "Все")
             {
-                // When vivv is false, every document of organisation @bassa is listed. When it is
+                // With restricted false, every row of organisation @bassa is listed. When it is
                 // true, only rows where one of pop1..pop5 equals @uusa or @adda are listed.
                 // @bassa, @uusa and @adda are not bound in this method; their values come from the
                 // data source parameter definitions.
-                if (vivv == false)
+                if (restricted == false)
                 {
 
                     // Empty text dates become 01.01.1900 so that to_date never receives '' and
@@ -168,7 +168,7 @@ public partial class _Default : System.Web.UI.Page
             }
             if (DropDownList3.SelectedValue == "Не исполненные")
             {
-                if (vivv == false)
+                if (restricted == false)
                 {
 
                     // "Not done" means the completion date text is empty. vx keeps that date in
@@ -188,7 +188,7 @@ public partial class _Default : System.Web.UI.Page
             }
             if (DropDownList3.SelectedValue == "На контроле")
             {
-                if (vivv == false)
+                if (restricted == false)
                 {
 
                     // "Under control" is a boolean flag. It is named ktr in vx and kon in ish and
@@ -208,7 +208,7 @@ public partial class _Default : System.Web.UI.Page
             }
             if (DropDownList3.SelectedValue == "Исполненные")
             {
-                if (vivv == false)
+                if (restricted == false)
                 {
 
                     // "Done" is the exact complement of "not done": a non-empty completion date,

@@ -36,8 +36,8 @@ public partial class _Default : System.Web.UI.Page
         decimal baas;
         string aad;
 
-        string vvas = "не задан";
-        Boolean vivas = true;
+        string departmentKey = "не задан";
+        bool restricted = true;
         baas = 0+1; Session["baas"] = baas;
         using (NpgsqlConnection conn = new NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
         {
@@ -47,8 +47,8 @@ public partial class _Default : System.Web.UI.Page
 
 
 
-                // Looks up the row whose text equals Session["usverr"]; parent becomes vvas and
-                // viv becomes vivas. If no row matches, vvas stays "не задан" and vivas stays
+                // Reads the user row of Session["usverr"]; parent goes to departmentKey, viv to
+                // restricted. With no match, departmentKey stays "не задан" and restricted stays
                 // true, so the user is then filtered to assigned documents.
                 NpgsqlCommand command9 = new NpgsqlCommand("SELECT parent, viv FROM login9 where text = @usverr;", conn);
                 command9.Parameters.AddWithValue("@usverr", Convert.ToString(Session["usverr"]));
@@ -57,16 +57,16 @@ public partial class _Default : System.Web.UI.Page
                 if (dr9.HasRows)
                 {
                     // If several rows match, each overwrites the last, so the values of the final
-                    // row read are the ones kept in vvas, vivas and session.
+                    // row read are the ones kept in departmentKey, restricted and session.
                     while (dr9.Read())
                     {
 
                         Console.WriteLine(dr9.GetString(0) + "\t" + dr9.GetBoolean(1));
                         Session["aab"] = dr9.GetString(0);
-                        vvas = dr9.GetString(0);
-                        vivas = dr9.GetBoolean(1);
+                        departmentKey = dr9.GetString(0);
+                        restricted = dr9.GetBoolean(1);
                         // Session["vivas"] is only written when a row is found; on no match it
-                        // keeps whatever an earlier request stored, while the local vivas is true.
+                        // keeps whatever an earlier request stored, while restricted stays true.
                         Session["vivas"] = dr9.GetBoolean(1);
                     }
 
@@ -86,7 +86,7 @@ public partial class _Default : System.Web.UI.Page
                 // own parent is '0_'. With no match, Session["aad"] stays empty.
                 Session["aad"] = null;
                 NpgsqlCommand command = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @key and parent = '0_' ;", conn);
-                command.Parameters.AddWithValue("@key", vvas);
+                command.Parameters.AddWithValue("@key", departmentKey);
 
                 dr9 = command.ExecuteReader();
                 if (dr9.HasRows)
@@ -154,10 +154,10 @@ public partial class _Default : System.Web.UI.Page
                 if (DropDownList3.SelectedValue == "Все")
 
                 {
-                    // vivas false means full rights: every document of the organization is listed.
+                    // restricted false: full rights, every document of the organization is listed.
                     // Otherwise rows are limited to those where one of pop1 to pop5 equals @uusa
                     // or @adda.
-                    if (vivas == false)
+                    if (restricted == false)
                     {
 
 
@@ -195,7 +195,7 @@ public partial class _Default : System.Web.UI.Page
                 // the done date datisp0 is empty.
                 if (DropDownList3.SelectedValue == "Не исполненные")
                 {
-                    if (vivas == false)
+                    if (restricted == false)
                     {
                         SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0='' and org= @bassa ORDER BY nom DESC";
                         SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0='' and org= @bassa ORDER BY nomis DESC";
@@ -215,7 +215,7 @@ public partial class _Default : System.Web.UI.Page
                 // Under control uses the flag ktr for incoming and kon for outgoing and internal.
                 if (DropDownList3.SelectedValue == "На контроле")
                 {
-                    if (vivas == false)
+                    if (restricted == false)
                     {
                         SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE ktr=TRUE and org= @bassa ORDER BY nom DESC";
                         SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE kon=TRUE and org= @bassa ORDER BY nomis DESC";
@@ -233,7 +233,7 @@ public partial class _Default : System.Web.UI.Page
                 // Done is the mirror of open: the same date columns, but not empty.
                 if (DropDownList3.SelectedValue == "Исполненные")
                 {
-                    if (vivas == false)
+                    if (restricted == false)
                     {
                         SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0<>'' and org= @bassa ORDER BY nom DESC";
                         SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0<>'' and org= @bassa ORDER BY nomis DESC";

@@ -26,10 +26,10 @@ public partial class _Default : System.Web.UI.Page
         string pp;
         // Fallback key for the parent lookup when the login9 query finds no row for this user.
         // With it, the second query matches only rows whose key equals this literal.
-        string npp = "не задан";
+        string departmentKey = "не задан";
         // Defaults to the restricted branch. When the user has no login9 row, the grids show only
         // the documents addressed to the user instead of every document of the organisation.
-        bool kk = true;
+        bool restricted = true;
         // Default organisation value, kept in the session when the rekv lookup finds no row for
         // the selected name. Because Session["baas"] is written before any query runs, a failed
         // lookup still leaves a value in place.
@@ -63,10 +63,10 @@ public partial class _Default : System.Web.UI.Page
                                     // reach the page.
                                     Console.WriteLine(rdr.GetString(0) + "\t" + Convert.ToString(rdr.GetBoolean(1)));
                                     Session["aab"] = rdr.GetString(0);
-                                    npp = rdr.GetString(0);
+                                    departmentKey = rdr.GetString(0);
                                     // A false value lifts the per-user restriction. The pop1..pop5
                                     // filter is applied only when this flag is true.
-                                    kk = rdr.GetBoolean(1);
+                                    restricted = rdr.GetBoolean(1);
                                     Session["vivas"] = rdr.GetBoolean(1);
 
                             }
@@ -83,7 +83,7 @@ public partial class _Default : System.Web.UI.Page
                         // Its text ends up in Session["aad"], which stays empty without one.
                         Session["aad"] = null;
                         cmd = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @npp and parent = '0_' ;", conn);
-                        cmd.Parameters.AddWithValue("@npp", npp);
+                        cmd.Parameters.AddWithValue("@npp", departmentKey);
                         rdr = cmd.ExecuteReader();
 
                         if (rdr.HasRows)
@@ -132,7 +132,7 @@ public partial class _Default : System.Web.UI.Page
                         // exactly. If the text is changed, no branch applies.
                         if (DropDownList3.SelectedValue == "Все")
                         {
-                            if (kk == false)
+                            if (restricted == false)
                             {
                                 // Every grid query shares the same derived columns. An empty
                                 // datt0/dkk0/dsk0 string becomes 01.01.1900, so blank dates sort
@@ -159,7 +159,7 @@ public partial class _Default : System.Web.UI.Page
                         // use dsnk0 for this, while outgoing and internal documents use datisp0.
                         if (DropDownList3.SelectedValue == "Не исполненные")
                         {
-                            if (kk == false)
+                            if (restricted == false)
                             {
                                 SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0='' and org= @bassa ORDER BY nom DESC";
                                 SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0='' and org= @bassa ORDER BY nomis DESC";
@@ -177,7 +177,7 @@ public partial class _Default : System.Web.UI.Page
                         // the other two tables.
                         if (DropDownList3.SelectedValue == "На контроле")
                         {
-                            if (kk == false)
+                            if (restricted == false)
                             {
                                 SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE ktr=TRUE and org= @bassa ORDER BY nom DESC";
                                 SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE kon=TRUE and org= @bassa ORDER BY nomis DESC";
@@ -195,7 +195,7 @@ public partial class _Default : System.Web.UI.Page
                         // date string is not empty. A NULL date column matches neither filter.
                         if (DropDownList3.SelectedValue == "Исполненные")
                         {
-                            if (kk == false)
+                            if (restricted == false)
                             {
                                 SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0<>'' and org= @bassa ORDER BY nom DESC";
                                 SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  ( position('1' in nmestonah )>0 or position('2' in nmestonah )>0 or position('3' in nmestonah )>0 or position('4' in nmestonah )>0 or position('5' in nmestonah )>0 or position('6' in nmestonah )>0 or position('7' in nmestonah )>0 or position('8' in nmestonah )>0 or position('9' in nmestonah )>0 or position('0' in nmestonah )>0 ) THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0<>'' and org= @bassa ORDER BY nomis DESC";
