@@ -76,7 +76,7 @@ public partial class _Default : System.Web.UI.Page
             {
                 while (dr4.Read())
                 {
-                    Console.WriteLine(dr4.GetString(0) + @"	" + dr4.GetBoolean(1));
+                    Console.WriteLine(dr4.GetString(0) + "\t" + dr4.GetBoolean(1));
                     // Session["aab"] and Session["vivas"] are written only when the user row
                     // exists; otherwise they keep earlier values.
                     Session["aab"] = dr4.GetString(0);
@@ -102,7 +102,7 @@ public partial class _Default : System.Web.UI.Page
             {
                 while (dr4.Read())
                 {
-                    Console.WriteLine(dr4.GetString(0) + @"	" + dr4.GetString(1));
+                    Console.WriteLine(dr4.GetString(0) + "\t" + dr4.GetString(1));
                     Session["aad"] = dr4.GetString(0);
                     strr = dr4.GetString(0);
 
@@ -233,7 +233,7 @@ public partial class _Default : System.Web.UI.Page
             // It also runs after the explicit Close above, which is harmless for an already closed
             // connection.
             if (conn4 != null)
-                ((IDisposable)conn4).Dispose();
+                conn4.Dispose();
         }
         // All three grids are rebound, including the hidden ones, so each of them already reflects
         // the new SelectCommand when it is shown later.

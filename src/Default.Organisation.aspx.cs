@@ -38,7 +38,7 @@ public partial class _Default : System.Web.UI.Page
 
         string departmentKey = "не задан";
         bool restricted = true;
-        baas = 0+1; Session["baas"] = baas;
+        baas = 1; Session["baas"] = baas;
         using (NpgsqlConnection conn = new NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
         {
 

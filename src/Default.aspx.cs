@@ -61,7 +61,7 @@ public partial class _Default : System.Web.UI.Page
                                 {
                                     // Console output has nowhere to go under IIS and does not
                                     // reach the page.
-                                    Console.WriteLine(rdr.GetString(0) + "\t" + Convert.ToString(rdr.GetBoolean(1)));
+                                    Console.WriteLine(rdr.GetString(0) + "\t" + rdr.GetBoolean(1));
                                     Session["aab"] = rdr.GetString(0);
                                     departmentKey = rdr.GetString(0);
                                     // A false value lifts the per-user restriction. The pop1..pop5
